@@ -1,7 +1,6 @@
 using SytaTra.Clients;
 using SytaTra.Models.ClubRecommendation;
 using SytaTra.Services.Interfaces;
-using SytaTra.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

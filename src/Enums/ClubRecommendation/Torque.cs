@@ -1,0 +1,9 @@
+namespace SytaTra.Enums.ClubRecommendation
+{
+    public enum Torque
+    {
+        Low,
+        Mid,
+        High
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace SytaTra.Exceptions
+{
+    public class SoftwareVersionIsRequiredException : Exception
+    {
+    }
+}

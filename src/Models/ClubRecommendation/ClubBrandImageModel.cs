@@ -1,0 +1,7 @@
+namespace SytaTra.Models.ClubRecommendation
+{
+    public class ClubBrandImageModel
+    {
+        public string Url { get; set; }
+    }
+}

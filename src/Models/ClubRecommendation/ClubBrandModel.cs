@@ -1,0 +1,7 @@
+namespace SytaTra.Models.ClubRecommendation
+{
+    public class ClubBrandModel
+    {
+        public string Name { get; set; }
+    }
+}

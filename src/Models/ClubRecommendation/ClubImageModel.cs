@@ -1,0 +1,7 @@
+namespace SytaTra.Models.ClubRecommendation
+{
+    public class ClubImageModel
+    {
+        public string Url { get; set; }
+    }
+}

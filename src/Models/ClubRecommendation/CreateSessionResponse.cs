@@ -1,0 +1,9 @@
+using System;
+
+namespace SytaTra.Models.ClubRecommendation
+{
+    public class CreateSessionResponse
+    {
+        public Guid SessionGuid { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SytaTra.Models.ClubRecommendation
+{
+    public class ListSessionsResponse
+    {
+        public List<SessionModel> Sessions { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SytaTra.Models.Competition
+{
+    public class CompetitionLongestDriveParams : CompetitionBaseParams
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace SytaTra.Models.Competition
+{
+    public enum GameType
+    {
+        Tournament,
+        SkillsChallenge,
+        ClosestToThePin,
+        LongestDrive
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SytaTra.Models.Competition
+{
+    public class StartSessionCompeteResult
+    {
+        public Guid SessionGuid { get; set; }
+    }
+}

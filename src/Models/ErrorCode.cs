@@ -1,0 +1,8 @@
+namespace SytaTra.Models
+{
+    public class ErrorCode
+    {
+        public string Code { get; set; }
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SytaTra.Models.League
+{
+    public class LeagueLeaveParams
+    {
+        public Guid AuthorizationToken { get; set; }
+        public Guid LeagueGuid { get; set; }
+        public int UserId { get; set; }
+    }
+}

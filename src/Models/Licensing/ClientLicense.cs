@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Licensing
+{
+    public class ClientLicense
+    {
+        public string SoftwareVersion { get; set; }
+    }
+}

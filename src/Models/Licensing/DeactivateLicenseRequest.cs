@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Licensing
+{
+    public class DeactivateLicenseRequest
+    {
+        public string License { get; set; }
+    }
+}

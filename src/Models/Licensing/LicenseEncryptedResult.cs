@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Licensing
+{
+    public class LicenseEncryptedResult
+    {
+        public string License { get; set; }
+    }
+}

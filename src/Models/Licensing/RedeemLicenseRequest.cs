@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Licensing
+{
+    public class RedeemLicenseRequest
+    {
+        public string Code { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SytaTra.Models.Licensing
+{
+    public class RedeemLicenseResponse
+    {
+    }
+}

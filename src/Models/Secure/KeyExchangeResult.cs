@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Secure
+{
+    public class KeyExchangeResult
+    {
+        public string Key { get; set; }
+    }
+}

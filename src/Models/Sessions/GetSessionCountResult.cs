@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Sessions
+{
+    public class GetSessionCountResult
+    {
+        public int Count { get; set; }
+    }
+}

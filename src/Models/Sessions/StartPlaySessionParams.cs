@@ -1,0 +1,11 @@
+using System;
+
+namespace SytaTra.Models.Sessions
+{
+    public class StartPlaySessionParams
+    {
+        public Guid AuthorizationToken { get; set; }
+        public string TrackingID { get; set; }
+        public Guid CourseGuid { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SytaTra.Models.Sessions
+{
+    public class StartPlaySessionResult
+    {
+        public Guid SessionGuid { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Shots
+{
+    public class LongestDriveResult
+    {
+        public string ShotId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Shots
+{
+    public class ShotBallResult
+    {
+        public string ShotId { get; set; }
+    }
+}

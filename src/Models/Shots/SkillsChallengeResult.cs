@@ -1,0 +1,7 @@
+namespace SytaTra.Models.Shots
+{
+    public class SkillsChallengeResult
+    {
+        public string ShotId { get; set; }
+    }
+}

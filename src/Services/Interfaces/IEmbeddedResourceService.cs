@@ -1,0 +1,7 @@
+namespace SytaTra.Services.Interfaces
+{
+    public interface IEmbeddedResourceService
+    {
+        byte[] Read(string resourcePath);
+    }
+}
