@@ -140,12 +140,10 @@ namespace SytaTra.Services
                     var directionTendency = clubheadsSheet.Cells[i, 12].Value;
                     if (directionTendency != null)
                     {
-                        // Spaces and commas are removed before splitting on commas, so the result
-                        // is one string and ParseToList yields a single element for the whole
-                        // cell.
+                        // Spaces are removed before splitting on commas, so "Draw, Fade" gives
+                        // one element for each tendency.
                         var processedDirectionTendency = directionTendency.ToString()
                             .Replace(" ", "")
-                            .Replace(",", "")
                             .Trim();
                         clubhead.DirectionTendencyList.AddRange(ParseToList<DirectionTendency>(processedDirectionTendency));
                     }
