@@ -48,6 +48,16 @@ namespace SytaTra.Tests
         }
 
         [Fact]
+        public async Task DecryptsTheCourseLicencesOrGivesTheError()
+        {
+            var licences = await _courses.GetCourseLicenses(new CourseLicensesParams { AuthorizationToken = Token, TrackingId = _tracking, IsCurrentMachine = true, CourseGuid = FreeCourse });
+            var untracked = await _courses.GetCourseLicenses(new CourseLicensesParams { AuthorizationToken = Token });
+
+            Assert.Equal(("OK", 0), (licences.StatusCode, licences.Data.Count));
+            Assert.Equal(("BadRequest", "TrackingRequired", null), (untracked.StatusCode, untracked.ErrorCode.Code, untracked.Data));
+        }
+
+        [Fact]
         public async Task RefusesCourseRoutesWithoutTracking()
         {
             Assert.Equal(HttpStatusCode.BadRequest, await StatusOf(() => _courses.GetCoursesAsync("")));
