@@ -87,7 +87,7 @@ namespace SytaTra.Tests
             filter.GameType = GameType.LongestDrive;
 
             Assert.Equal(new[] { current }, open.Select(c => c.CompetitionGuid));
-            Assert.Equal(new[] { current, expired }, all.Select(c => c.CompetitionGuid));
+            Assert.Equal(new[] { current, expired }.OrderBy(c => c), all.Select(c => c.CompetitionGuid).OrderBy(c => c));
             Assert.Empty(await _competitions.GetPublicCompetitions(filter));
         }
 

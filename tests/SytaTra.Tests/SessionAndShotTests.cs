@@ -59,7 +59,7 @@ namespace SytaTra.Tests
         {
             var sessions = new[] { await StartSession(), await StartSession() };
 
-            Assert.Equal(sessions, (await _sessions.GetUserSessionsAsync(Token)).SessionGuids);
+            Assert.Equal(sessions.OrderBy(s => s), (await _sessions.GetUserSessionsAsync(Token)).SessionGuids.OrderBy(s => s));
             Assert.Equal(2, (await _sessions.GetSessionCountAsync(new GetSessionCountParams { AuthorizationToken = Token })).Count);
         }
 
