@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 using SytaTra.Extensions;
 using SytaTra.Models;
 using SytaTra.Models.ClubRecommendation;
@@ -56,9 +57,10 @@ namespace LiveServer
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
-            var jsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web) { Converters = { new JsonStringEnumConverter() } };
             builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.Converters.Add(new JsonStringEnumConverter()));
             var app = builder.Build();
+            // One set of JSON options for the seed, the encrypted payloads and the HTTP bodies.
+            var jsonOptions = app.Services.GetRequiredService<IOptions<Microsoft.AspNetCore.Http.Json.JsonOptions>>().Value.SerializerOptions;
 
             using var seedStream = typeof(LiveServerApp).Assembly.GetManifestResourceStream("LiveServer.seed.json");
             var seed = JsonSerializer.Deserialize<Seed>(seedStream, jsonOptions);
