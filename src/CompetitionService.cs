@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -177,11 +178,9 @@ namespace SytaTra.Services
             queryParams += $"&applicationCode={publicCompetitionsParams.ApplicationCode}";
             queryParams += $"&getExpiredCompetitions={publicCompetitionsParams.GetExpiredCompetitions}";
             queryParams += $"&loadCompetitionImages={publicCompetitionsParams.LoadCompetitionImages}";
-            // The begin date is sent in month-first form. ToString with a custom format uses the
-            // current culture's date separator for "/", so a culture whose separator is not a
-            // slash changes what the server receives. For example, 3 July 2024 becomes 07/03/2024
-            // under a slash culture.
-            queryParams += $"&beginDate={publicCompetitionsParams.BeginDate.ToString("MM/dd/yyyy")}";
+            // The begin date is sent in month-first form with slashes, whatever the current
+            // culture. For example, 3 July 2024 becomes 07/03/2024.
+            queryParams += $"&beginDate={publicCompetitionsParams.BeginDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}";
             queryParams += $"&useCachedLeaderboard={publicCompetitionsParams.UseCachedLeaderBoard}";
 
             uriBuilder.Query = queryParams;

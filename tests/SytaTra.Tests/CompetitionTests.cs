@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -89,6 +90,10 @@ namespace SytaTra.Tests
             Assert.Equal(new[] { current }, open.Select(c => c.CompetitionGuid));
             Assert.Equal(new[] { current, expired }.OrderBy(c => c), all.Select(c => c.CompetitionGuid).OrderBy(c => c));
             Assert.Empty(await _competitions.GetPublicCompetitions(filter));
+            // The begin date is sent with slashes under a culture whose date separator is a dot.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            filter.GameType = GameType.Tournament;
+            Assert.Equal(2, (await _competitions.GetPublicCompetitions(filter)).Count);
         }
 
         [Fact]
