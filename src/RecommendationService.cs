@@ -131,15 +131,16 @@ namespace SytaTra.Services
             var route = new StringBuilder(ClubsRoute);
             var firstArg = false;
             // Every public instance property of the request that is not null becomes a query
-            // argument named after the property. The first gets '?' and the rest get '&', so
-            // non-null A=1 and C=x with B null give "clubs?A=1&C=x".
+            // argument named after the property, its value URL-encoded and culture-invariant. The
+            // first gets '?' and the rest get '&', so non-null A=1 and C=x with B null give
+            // "clubs?A=1&C=x".
             foreach (var property in request.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (property.GetValue(request) is object value)
                 {
                     route.Append(firstArg == false ? '?' : '&');
                     firstArg = true;
-                    route.Append($"{property.Name}={value}");
+                    route.Append($"{property.Name}={Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture))}");
                 }
             }
 

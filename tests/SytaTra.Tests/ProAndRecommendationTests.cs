@@ -89,6 +89,8 @@ namespace SytaTra.Tests
 
             Assert.Equal(new[] { "ACME-ROCKET-D", "ACME-ARROW-D" }, acme.Select(c => c.ReferenceId));
             Assert.Equal((9.0, ShaftFlex.Regular), (Assert.Single(arrow).ClubHead.StatedLoft, arrow.Single().ClubShaft.Flex));
+            // The value is sent whole: the '#' does not cut the query short.
+            Assert.Empty(await _recommendations.SearchClubsAsync(Token, new SearchClubsRequest { Brand = "Acme", Model = "Arrow#2" }));
             await Assert.ThrowsAsync<ArgumentException>(() => _recommendations.SearchClubsAsync(Token, new SearchClubsRequest()));
         }
 
