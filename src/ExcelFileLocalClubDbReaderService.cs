@@ -134,8 +134,7 @@ namespace SytaTra.Services
                     }
 
                     clubhead.StatedLoft = ParseToDouble(clubheadsSheet.Cells[i, 10].Value);
-                    // ParseHandicapRange returns null for an empty cell, which makes AddRange
-                    // throw and drops the whole clubhead row.
+                    // An empty cell gives an empty list, so the clubhead is kept.
                     clubhead.TargetHandicapRangeList.AddRange(ParseHandicapRange(clubheadsSheet.Cells[i, 11].Value));
                     var directionTendency = clubheadsSheet.Cells[i, 12].Value;
                     if (directionTendency != null)
@@ -158,13 +157,13 @@ namespace SytaTra.Services
         }
         /// <summary>
         /// Maps comma-separated labels such as "0-10, 20+" to HandicapRange values; unknown labels
-        /// are skipped without logging, and an empty cell gives null rather than an empty list.
+        /// are skipped without logging, and an empty cell gives an empty list.
         /// </summary>
         private List<HandicapRange> ParseHandicapRange(object value)
         {
             if (value == null)
             {
-                return null;
+                return new List<HandicapRange>();
             }
 
             var handicapRangeList = new List<HandicapRange>();
@@ -372,7 +371,8 @@ namespace SytaTra.Services
         }
         /// <summary>
         /// Splits a comma-joined cell into a list; the literal text "Null" is removed first so it
-        /// parses as an empty entry. A null cell throws on ToString, is logged, and returns null.
+        /// parses as an empty entry. A null cell gives an empty list; a failed parse is logged and
+        /// returns null.
         /// </summary>
         private List<T> ParseToList<T>(object joinedString)
         {
@@ -383,7 +383,7 @@ namespace SytaTra.Services
 
             try
             {
-                var listStrings = joinedString.ToString().Split(',');
+                var listStrings = joinedString?.ToString().Split(',') ?? new string[0];
                 if (typeof(T).IsEnum)
                 {
                     var list = new List<T>();

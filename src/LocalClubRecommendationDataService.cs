@@ -54,9 +54,9 @@ namespace SytaTra.Services
                     break;
             }
 
-            // If either list is empty, no club can match, so the result is empty. This line
-            // dereferences Clubhead with no null check.
-            clubs = clubs.Where(x => x.Clubhead.DirectionTendencyList.Any(y => desiredDirectionTendencies.Contains(y)));
+            // If either list is empty, no club can match, so the result is empty. A club without a
+            // head matches no tendency.
+            clubs = clubs.Where(x => x.Clubhead?.DirectionTendencyList.Any(y => desiredDirectionTendencies.Contains(y)) == true);
             clubs = clubs.Where(x => x.Clubhead.TargetHandicapRangeList.Any(y => acceptableHandicapRanges.Contains(y)));
             // A club is kept only if its head has at least one test shot, so the averages above
             // exist for every candidate.
@@ -102,10 +102,10 @@ namespace SytaTra.Services
 
         public ValueTask<OptimalShot> GetOptimalShotAsync(double headSpeedMps, double angleOfAttackDeg)
         {
-            // The angle of attack must match exactly as a double. Head speed is converted to mph
-            // and the nearest row wins, for example 40 m/s is about 89.5 mph.
-            var optimalData = this._localClubDbReaderService.GetOptimalData().Where(x => x.AngleOfAttack == angleOfAttackDeg).OrderBy(x => Math.Abs(x.HeadSpeed.GetValueOrDefault() - headSpeedMps.MetersPerSecondToMilesPerHour())).FirstOrDefault();
-            // A missing HeadSpeed, LaunchAngle or Spin value counts as 0.
+            // The row with the nearest angle of attack is taken, then the nearest head speed: head
+            // speed is converted to mph, for example 40 m/s is about 89.5 mph.
+            var optimalData = this._localClubDbReaderService.GetOptimalData().OrderBy(x => Math.Abs(x.AngleOfAttack.GetValueOrDefault() - angleOfAttackDeg)).ThenBy(x => Math.Abs(x.HeadSpeed.GetValueOrDefault() - headSpeedMps.MetersPerSecondToMilesPerHour())).FirstOrDefault();
+            // A missing AngleOfAttack, HeadSpeed, LaunchAngle or Spin value counts as 0.
             return new ValueTask<OptimalShot>(new OptimalShot { LaunchAngleDeg = optimalData.LaunchAngle.GetValueOrDefault(), SpinRpm = optimalData.Spin.GetValueOrDefault() });
         }
     }

@@ -7,7 +7,8 @@ namespace SytaTra.Tests
 {
     /// <summary>
     /// Builds a small password-protected club database in the reader's layout: five sheets in
-    /// order, a header row each, and one bad cell (the year of clubhead H3).
+    /// order, a header row each, one bad cell (the year of clubhead H3), and empty cells (club C4's
+    /// head, clubhead H4's handicap, shaft S2's kickpoint and torque).
     /// </summary>
     public static class ClubDatabaseFile
     {
@@ -22,6 +23,7 @@ namespace SytaTra.Tests
                 new object[] { "C1", "SKU-C1", 2021, "Acme", "Recommendable", "H1", "S1", "G1" },
                 new object[] { "C2", "SKU-C2", 2022, "Acme", "Recommendable", "H2", "S1", "G1" },
                 new object[] { "C3", "SKU-C3", 2020, "Birdie", "Recommendable", "H3", "S1", "G1" },
+                new object[] { "C4", "SKU-C4", 2023, "Birdie", "Recommendable", null, "S2", "G1" },
             });
             AddSheet(package, "Clubheads", new[]
             {
@@ -29,11 +31,13 @@ namespace SytaTra.Tests
                 new object[] { "H1", "SKU-H1", 2021, "Acme", "Rocket", "Wood", "Driver", "no", "yes", 10.5, "0-10, 11-15", "Draw, Fade" },
                 new object[] { "H2", "SKU-H2", 2022, "Acme", "Arrow", "Wood", "Driver", "yes", "no", 9.0, "0-10", "Straight" },
                 new object[] { "H3", "SKU-H3", "20x0", "Birdie", "Eagle", "Wood", "Driver", "yes", "yes", 12.0, "20+", "Draw" },
+                new object[] { "H4", "SKU-H4", 2023, "Birdie", "Hawk", "Wood", "Driver", "yes", "yes", 11.0, null, "Fade" },
             });
             AddSheet(package, "Shafts", new[]
             {
                 new object[] { "Id", "SKU", "ClubBrand", "Brand", "Model", "Weight", "Material", "Flex", "Kickpoint", "Torque" },
                 new object[] { "S1", "SKU-S1", "Acme", "Shafty", "Whip", 60.0, "Graphite", "Stiff", "Low, Mid", "Mid" },
+                new object[] { "S2", "SKU-S2", "Birdie", "Shafty", "Soft", 55.0, "Graphite", "Regular", null, null },
             });
             AddSheet(package, "Grips", new[]
             {

@@ -28,7 +28,7 @@ namespace SytaTra.Tests
             var reader = Reader.Value;
 
             var club = reader.GetClubs().Single(c => c.Id == "C1");
-            Assert.Equal(new[] { "C1", "C2", "C3" }, reader.GetClubs().Select(c => c.Id));
+            Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, reader.GetClubs().Select(c => c.Id));
             Assert.Equal(("H1", ShaftFlex.Stiff, "G1"), (club.Clubhead.Id, club.Shaft.Flex, club.Grip.Id));
             Assert.Equal(new[] { Kickpoint.Low, Kickpoint.Mid }, club.Shaft.Kickpoint);
             Assert.Equal(3, reader.GetTestShots().Count);
@@ -52,6 +52,9 @@ namespace SytaTra.Tests
             Assert.Equal("H2", await data.GetClubHeadReferenceIdAsync("c2"));
             // 40 m/s is about 89.5 mph: the 89 mph row of the chart.
             Assert.Equal((11.1, 2775.0), (optimal.LaunchAngleDeg, optimal.SpinRpm));
+            // An angle of attack between the chart's whole degrees takes the nearest one.
+            optimal = await LocalClubDatabase.CreateOptimalShotDataService(Reader.Value).GetOptimalShotAsync(40, 0.4);
+            Assert.Equal((11.1, 2775.0), (optimal.LaunchAngleDeg, optimal.SpinRpm));
         }
 
         [Fact]
@@ -62,10 +65,22 @@ namespace SytaTra.Tests
         }
 
         [Fact]
+        public void RowsWithEmptyHandicapKickpointOrTorqueCellsAreKept()
+        {
+            var shaft = Reader.Value.GetShafts().Single(s => s.Id == "S2");
+
+            Assert.Empty(Reader.Value.GetClubheads().Single(h => h.Id == "H4").TargetHandicapRangeList);
+            Assert.Equal((0, 0), (shaft.Kickpoint.Count, shaft.Torque.Count));
+            Assert.Same(shaft, Reader.Value.GetClubs().Single(c => c.Id == "C4").Shaft);
+        }
+
+        [Fact]
         public async Task ClubWhoseHeadIsNotMadeForTheHandIsLeftOut()
         {
             Assert.Empty(await Candidates(Handedness.Left, DirectionTendency.Draw, HandicapRange.LowFrom0To10));
             Assert.Equal("C2", Assert.Single(await Candidates(Handedness.Left, DirectionTendency.Straight, HandicapRange.LowFrom0To10)).ReferenceId);
+            // Any other hand is not filtered by hand; club C4, which has no head, is no candidate.
+            Assert.Equal("C1", Assert.Single(await Candidates((Handedness)2, DirectionTendency.Draw, HandicapRange.LowFrom0To10)).ReferenceId);
         }
 
         [Fact]
