@@ -82,15 +82,15 @@ namespace SytaTra.Services
 
             if (response.IsSuccessStatusCode is false)
             {
-                var errorCode = new GenericResponseModel<List<CourseLicensesResponse>>() { ReasonPhrase = response.ReasonPhrase, StatusCode = response.StatusCode.ToString() };
+                var errorResponse = new GenericResponseModel<List<CourseLicensesResponse>>() { ReasonPhrase = response.ReasonPhrase, StatusCode = response.StatusCode.ToString() };
                 try
                 {
-                    errorCode.ErrorCode = Newtonsoft.Json.JsonConvert.DeserializeObject<ErrorCode>(responseMessage);
+                    errorResponse.ErrorCode = Newtonsoft.Json.JsonConvert.DeserializeObject<ErrorCode>(responseMessage);
                 }
                 // Failed to deserialize JSON, this is OK since FSS can send back HTTP 400 with no body.
                 catch (Exception) { }
 
-                return errorCode;
+                return errorResponse;
             }
 
             var responseObj = await _cryptoService.DecryptJsonToObject<List<CourseLicensesResponse>>(requestGuid, responseMessage).ConfigureAwait(false);

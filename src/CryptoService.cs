@@ -29,7 +29,7 @@ namespace SytaTra.Services
         /// Then we create the Crypto service provider with the ClientSymmetricKey,
         /// once created, we can decrypt the response.
         /// 
-        /// We move the response to a plain text memory stream, then we create a crypto stream defining
+        /// We move the response to a memory stream, then we create a crypto stream defining
         /// that the memory stream will read the data and decrypt it using the crypto provider's decryptor.
         /// To finalize, we move the decrypted data to a string using a streamreader and we deserialize
         /// it using JsonConvert.
@@ -40,13 +40,13 @@ namespace SytaTra.Services
 
             using var cryptoServiceProvider = await GetCryptoServiceProvider(authorizationToken).ConfigureAwait(false);
 
-            using var plainTextMemoryStream = new MemoryStream(encryptedMessageByteArray);
-            await using var cryptoStream = new CryptoStream(plainTextMemoryStream, cryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Read);
+            using var encryptedMemoryStream = new MemoryStream(encryptedMessageByteArray);
+            await using var cryptoStream = new CryptoStream(encryptedMemoryStream, cryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Read);
             using var plainTextReader = new StreamReader(cryptoStream);
-            var decryptedBytes = await plainTextReader.ReadToEndAsync().ConfigureAwait(false);
+            var decryptedJson = await plainTextReader.ReadToEndAsync().ConfigureAwait(false);
             cryptoStream.Close();
 
-            return JsonConvert.DeserializeObject<T>(decryptedBytes);
+            return JsonConvert.DeserializeObject<T>(decryptedJson);
         }
 
         /// <summary>
@@ -142,13 +142,13 @@ namespace SytaTra.Services
                 Padding = PaddingMode.PKCS7
             };
 
-            using var plainTextMemoryStream = new MemoryStream(encryptedMessageByteArray);
-            await using var cryptoStream = new CryptoStream(plainTextMemoryStream, cryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Read);
+            using var encryptedMemoryStream = new MemoryStream(encryptedMessageByteArray);
+            await using var cryptoStream = new CryptoStream(encryptedMemoryStream, cryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Read);
             using var plainTextReader = new StreamReader(cryptoStream);
-            var decryptedBytes = await plainTextReader.ReadToEndAsync().ConfigureAwait(false);
+            var decryptedJson = await plainTextReader.ReadToEndAsync().ConfigureAwait(false);
             cryptoStream.Close();
 
-            return JsonConvert.DeserializeObject<T>(decryptedBytes);
+            return JsonConvert.DeserializeObject<T>(decryptedJson);
         }
     }
 }

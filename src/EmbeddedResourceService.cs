@@ -10,9 +10,9 @@ namespace SytaTra.Services
         {
             using Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourcePath);
 
-            byte[] ba = new byte[stream.Length];
-            stream.Read(ba, 0, ba.Length);
-            return ba;
+            byte[] bytes = new byte[stream.Length];
+            stream.Read(bytes, 0, bytes.Length);
+            return bytes;
         }
     }
 }

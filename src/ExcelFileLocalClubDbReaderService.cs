@@ -167,9 +167,9 @@ namespace SytaTra.Services
             }
 
             var handicapRangeList = new List<HandicapRange>();
-            var splitByDash = value.ToString().Split(',');
+            var handicapLabels = value.ToString().Split(',');
 
-            foreach (var item in splitByDash)
+            foreach (var item in handicapLabels)
             {
                 switch (item.Trim())
                 {
@@ -333,12 +333,12 @@ namespace SytaTra.Services
             using (var ms = new MemoryStream(zipByteArray))
             using (var excelPackage = new ExcelPackage(ms))
             {
-                var testShotsSheet = excelPackage.GetWorksheetByIndex(OPTIMAL_DATA_WORKSHEET_INDEX);
+                var optimalDataSheet = excelPackage.GetWorksheetByIndex(OPTIMAL_DATA_WORKSHEET_INDEX);
                 // Chart layout: each head speed takes two rows, launch angle then spin, starting
                 // at row 7; rows 7 to 144 give 69 speeds, 61 to 129.
                 var headSpeed = 61;
 
-                for (var secondRow = 7; secondRow <= 144; secondRow += 2)
+                for (var launchAngleRow = 7; launchAngleRow <= 144; launchAngleRow += 2)
                 {
                     try
                     {
@@ -351,8 +351,8 @@ namespace SytaTra.Services
                             {
                                 AngleOfAttack = angleOfAttack,
                                 HeadSpeed = headSpeed,
-                                LaunchAngle = ParseToDouble(testShotsSheet.Cells[secondRow, column].Value),
-                                Spin = ParseToDouble(testShotsSheet.Cells[secondRow + 1, column].Value),
+                                LaunchAngle = ParseToDouble(optimalDataSheet.Cells[launchAngleRow, column].Value),
+                                Spin = ParseToDouble(optimalDataSheet.Cells[launchAngleRow + 1, column].Value),
                             };
                             optimalDataList.Add(optimalData);
                             angleOfAttack++;

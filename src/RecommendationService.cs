@@ -129,7 +129,7 @@ namespace SytaTra.Services
             }
 
             var route = new StringBuilder(ClubsRoute);
-            var firstArg = false;
+            var hasArgument = false;
             // Every public instance property of the request that is not null becomes a query
             // argument named after the property, its value URL-encoded and culture-invariant. The
             // first gets '?' and the rest get '&', so non-null A=1 and C=x with B null give
@@ -138,14 +138,14 @@ namespace SytaTra.Services
             {
                 if (property.GetValue(request) is object value)
                 {
-                    route.Append(firstArg == false ? '?' : '&');
-                    firstArg = true;
+                    route.Append(hasArgument == false ? '?' : '&');
+                    hasArgument = true;
                     route.Append($"{property.Name}={Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture))}");
                 }
             }
 
             // A request with every property null is rejected before any HTTP call is made.
-            if (!firstArg)
+            if (!hasArgument)
             {
                 throw new ArgumentException("SearchClubsAsync requires at least one search argument to be specified in the request parameter.");
             }
@@ -162,15 +162,15 @@ namespace SytaTra.Services
             return response ?? Enumerable.Empty<ClubBrandModel>();
         }
 
-        public async Task<IEnumerable<ClubBrandImageModel>> GetClubBrandImagesAsync(Guid authorizationToken, string clubrandName, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<IEnumerable<ClubBrandImageModel>> GetClubBrandImagesAsync(Guid authorizationToken, string clubBrandName, CancellationToken cancellationToken = default(CancellationToken))
         {
             // Blank and whitespace names are rejected because the name is placed directly into the
             // route path.
-            if (string.IsNullOrWhiteSpace(clubrandName))
+            if (string.IsNullOrWhiteSpace(clubBrandName))
             {
-                throw new ArgumentNullException(nameof(clubrandName));
+                throw new ArgumentNullException(nameof(clubBrandName));
             }
-            var response = await SendAsync<IEnumerable<ClubBrandImageModel>>(authorizationToken, HttpMethod.Get, ClubsRoute + "/brands/" + clubrandName + "/images", cancellationToken).ConfigureAwait(false);
+            var response = await SendAsync<IEnumerable<ClubBrandImageModel>>(authorizationToken, HttpMethod.Get, ClubsRoute + "/brands/" + clubBrandName + "/images", cancellationToken).ConfigureAwait(false);
             return response ?? Enumerable.Empty<ClubBrandImageModel>();
         }
 

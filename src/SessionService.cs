@@ -26,7 +26,7 @@ namespace SytaTra.Services
     private const string _getUsersSessionRoute = "/api/session/user";
     private const string _getSessionCountRoute = "/api/session/count";
     private const string _getSessionStartPlayRoute = "/api/session/play/start";
-    private const string _getSessionEndPlayeRoute = "/api/session/play/end";
+    private const string _getSessionEndPlayRoute = "/api/session/play/end";
 
     /// <summary>
     /// initialize a new instance of the <see cref="SessionService"/>
@@ -81,7 +81,7 @@ namespace SytaTra.Services
 
       using var content = new StringContent(JsonConvert.SerializeObject(endPlaySessionParams), Encoding.UTF8, "application/json");
 
-      using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_getSessionEndPlayeRoute, content).ConfigureAwait(false);
+      using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_getSessionEndPlayRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response).ConfigureAwait(false);
     }
 

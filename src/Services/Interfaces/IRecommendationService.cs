@@ -16,7 +16,7 @@ namespace SytaTra.Services.Interfaces
         IAsyncEnumerable<SessionModel> ListSessionsAutoPagingAsync(Guid authorizationToken, CancellationToken cancellationToken = default);
         Task<IEnumerable<ClubModel>> SearchClubsAsync(Guid authorizationToken, SearchClubsRequest request, CancellationToken cancellationToken = default);
         Task<IEnumerable<ClubBrandModel>> GetClubBrandsAsync(Guid authorizationToken, CancellationToken cancellationToken = default);
-        Task<IEnumerable<ClubBrandImageModel>> GetClubBrandImagesAsync(Guid authorizationToken, string clubrandName, CancellationToken cancellationToken = default);
+        Task<IEnumerable<ClubBrandImageModel>> GetClubBrandImagesAsync(Guid authorizationToken, string clubBrandName, CancellationToken cancellationToken = default);
         Task<IEnumerable<ClubImageModel>> GetClubImagesAsync(Guid authorizationToken, string clubReferenceId, CancellationToken cancellationToken = default);
         Task<IEnumerable<OptimalModel>> GetOptimalsAsync(Guid authorizationToken, double headSpeedMs, double angleOfAttackDeg, CancellationToken cancellationToken = default);
         Task<PublicationResponse> GetLatestPublicationAsync(Guid authorizationToken, CancellationToken cancellationToken = default);
