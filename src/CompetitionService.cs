@@ -101,8 +101,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.GetAsync(uriBuilder.Uri).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -118,8 +116,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_enrollRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -132,8 +128,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_completeRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -323,8 +317,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_tournamentUpdateRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -337,8 +329,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_skillsChallengeUpdateRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -351,8 +341,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_closestToThePinUpdateRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -365,8 +353,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_longestDriveUpdateRoute, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
 
@@ -392,8 +378,6 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(uriBuilder.Uri, content).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-
-                return;
             }
         }
     }

@@ -85,7 +85,7 @@ namespace SytaTra.Services
                 var errorResponse = new GenericResponseModel<List<CourseLicensesResponse>>() { ReasonPhrase = response.ReasonPhrase, StatusCode = response.StatusCode.ToString() };
                 try
                 {
-                    errorResponse.ErrorCode = Newtonsoft.Json.JsonConvert.DeserializeObject<ErrorCode>(responseMessage);
+                    errorResponse.ErrorCode = JsonConvert.DeserializeObject<ErrorCode>(responseMessage);
                 }
                 // Failed to deserialize JSON, this is OK since FSS can send back HTTP 400 with no body.
                 catch (Exception) { }

@@ -392,7 +392,7 @@ namespace SytaTra.Services
                         list.Add(EnumHelper.ParseValueToEnum<T>(stringValue));
                     }
 
-                    return list.Select(v => v == null ? default : (T)Convert.ChangeType(v, typeof(T))).ToList();
+                    return list;
                 }
 
                 // Non-enum types are converted to string and then cast to T, so only string lists

@@ -96,8 +96,7 @@ namespace SytaTra.Services
                 // Validation runs before reading the body, so an error status never reaches
                 // deserialization.
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-                var leagues = await DeserializeData<List<League>>(response).ConfigureAwait(false);
-                return leagues;
+                return await DeserializeData<List<League>>(response).ConfigureAwait(false);
             }
         }
 
@@ -113,8 +112,7 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.GetAsync(uriBuilder.Uri).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-                var leagues = await DeserializeData<List<League>>(response).ConfigureAwait(false);
-                return leagues;
+                return await DeserializeData<List<League>>(response).ConfigureAwait(false);
             }
         }
 
@@ -129,8 +127,7 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.GetAsync(uriBuilder.Uri).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-                var fullSeason = await DeserializeData<FullSeason>(response).ConfigureAwait(false);
-                return fullSeason;
+                return await DeserializeData<FullSeason>(response).ConfigureAwait(false);
             }
         }
 
@@ -162,8 +159,7 @@ namespace SytaTra.Services
             using (var response = await _zalrelorLiveClient.ClassicApiClient.GetAsync(uriBuilder.Uri).ConfigureAwait(false))
             {
                 await ValidateServerResponseAsync(response).ConfigureAwait(false);
-                var leaderboard = await DeserializeData<LeagueLeaderboard>(response).ConfigureAwait(false);
-                return leaderboard;
+                return await DeserializeData<LeagueLeaderboard>(response).ConfigureAwait(false);
             }
         }
     }

@@ -198,7 +198,7 @@ namespace SytaTra.Services
 
         public async Task<PublicationResponse> GetLatestPublicationAsync(Guid authorizationToken, CancellationToken cancellationToken = default)
         {
-            return await SendAsync<PublicationResponse>(authorizationToken, HttpMethod.Get, $"{PublicationRoute}", cancellationToken).ConfigureAwait(false);
+            return await SendAsync<PublicationResponse>(authorizationToken, HttpMethod.Get, PublicationRoute, cancellationToken).ConfigureAwait(false);
         }
 
         #region Helper Methods

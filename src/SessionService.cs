@@ -61,11 +61,10 @@ namespace SytaTra.Services
       // The new session id comes back in the FS-SessionID response header, not in the body.
       // GetValues throws if the header is absent, and Guid.Parse throws on a null or malformed
       // value.
-      var result = new StartPlaySessionResult()
+      return new StartPlaySessionResult()
       {
         SessionGuid = Guid.Parse(response.Headers.GetValues("FS-SessionID").FirstOrDefault())
       };
-      return result;
     }
 
 
@@ -101,12 +100,10 @@ namespace SytaTra.Services
       using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_sessionStartRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response).ConfigureAwait(false);
 
-      var result = new StartSessionResult()
+      return new StartSessionResult()
       {
         SessionGuid = Guid.Parse(response.Headers.GetValues("FS-SessionID").FirstOrDefault())
       };
-
-      return result;
     }
 
 

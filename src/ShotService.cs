@@ -69,11 +69,10 @@ namespace SytaTra.Services
       // The body is a JSON string holding the shot id, so it is deserialized rather than used as
       // raw text, which keeps the quotes out of ShotId.
       var responseString = await response.Content.ReadAsStringAsync();
-      var result = new ShotPlayResult()
+      return new ShotPlayResult()
       {
         ShotId = JsonConvert.DeserializeObject<string>(responseString)
       };
-      return result;
     }
 
 
@@ -91,11 +90,10 @@ namespace SytaTra.Services
       using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_ballDataRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response);
       var responseString = await response.Content.ReadAsStringAsync();
-      var result = new ShotBallResult()
+      return new ShotBallResult()
       {
         ShotId = JsonConvert.DeserializeObject<string>(responseString)
       };
-      return result;
     }
 
 
@@ -133,11 +131,10 @@ namespace SytaTra.Services
       using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_closestToThePinRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response);
       var responseString = await response.Content.ReadAsStringAsync();
-      var result = new ClosestToThePinResult()
+      return new ClosestToThePinResult()
       {
         ShotId = JsonConvert.DeserializeObject<string>(responseString)
       };
-      return result;
     }
 
 
@@ -155,11 +152,10 @@ namespace SytaTra.Services
       using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_longestDriveRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response);
       var responseString = await response.Content.ReadAsStringAsync();
-      var result = new LongestDriveResult()
+      return new LongestDriveResult()
       {
         ShotId = JsonConvert.DeserializeObject<string>(responseString)
       };
-      return result;
     }
 
 
@@ -177,11 +173,10 @@ namespace SytaTra.Services
       using var response = await _zalrelorLiveClient.ClassicApiClient.PostAsync(_skillsChallengeRoute, content).ConfigureAwait(false);
       await ValidateServerResponseAsync(response);
       var responseString = await response.Content.ReadAsStringAsync();
-      var result = new SkillsChallengeResult()
+      return new SkillsChallengeResult()
       {
         ShotId = JsonConvert.DeserializeObject<string>(responseString)
       };
-      return result;
     }
   }
 }
